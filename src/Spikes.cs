@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Spikes : MonoBehaviour {
+	public Collider wubCol;
+	[NonSerialized]
+	public object forceDir;
+	public int forceMag = 500;
+	public virtual void Main() {
+	}
+	public virtual void OnCollisionEnter(object wubCol) {
+		// Damage only applies within 5 units of the player, and not during invincibility.
+		NewWubController wubC = (NewWubController)GameObject.Find("Wub").GetComponent(typeof(NewWubController));
+		GameObject wub = GameObject.Find("Wub");
+		if (!wubC.invincible) {
+			if ((wub.transform.position - transform.position).magnitude < 5) {
+				wubC.health = wubC.health - 30;
+				// Sets invincibility so repeat contacts in the next seconds do no harm.
+				wubC.invincible = true;
+				forceDir = (wub.transform.position - transform.position).normalized;
+				wub.rigidbody.AddForce((Vector3)forceDir * forceMag);
+			}
+		}
+	}
+}
