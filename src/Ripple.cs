@@ -11,7 +11,7 @@ public class Ripple : MonoBehaviour {
 	[NonSerialized]
 	public object fireDir;
 	public virtual void Start() {
-		fireDir = (((WubSpkrController)GameObject.Find("Spkrs").GetComponent(typeof(WubSpkrController))).targetVect).normalized * 0.4f;
+		fireDir = ((Vector3)((WubSpkrController)GameObject.Find("Spkrs").GetComponent(typeof(WubSpkrController))).targetVect).normalized * 0.4f;
 	}
 	public virtual void Main() {
 	}
