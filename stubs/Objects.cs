@@ -81,6 +81,7 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(go => go.name == name);
 
