@@ -16,7 +16,7 @@ namespace UnityEngine
         public bool emit;
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Loop = 2, ClampForever = 8 }
 
     public class AnimationState
     {

@@ -59,7 +59,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -98,7 +97,7 @@ namespace UnityEngine
                 }
                 if (enter < 0 || enter > exit || enter > distance) continue;
                 if (hitInfo.collider == null || enter < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = c, point = origin + d * enter, distance = enter };
+                    hitInfo = new RaycastHit { collider = c, distance = enter };
             }
             return hitInfo.collider != null;
         }

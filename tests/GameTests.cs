@@ -59,6 +59,7 @@ public class GameTests
     public void Instructions_click_returns_to_the_menu()
     {
         Assert.DoesNotContain("scene Menu", Play("Instructions", "frames 5"));
+        Assert.Contains("unknown command: jump\nno object Nope", Then("jump", "show Nope").Replace("\r", ""));
         Assert.Contains("scene Menu", Then("down", "frames 1"));
     }
 
