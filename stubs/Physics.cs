@@ -67,7 +67,7 @@ namespace UnityEngine
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<T> All<T>() where T : Component =>
+        static List<T> All<T>() where T : Component =>
             Engine.objects.SelectMany(go => go.components.OfType<T>()).ToList();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) =>
@@ -114,7 +114,7 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += gravity * Time.deltaTime;
                 body.transform.position += body.velocity * Time.deltaTime;
             }
-            var colliders = All<Collider>().ToList();
+            var colliders = All<Collider>();
             var solid = colliders.Where(c => c.Solid && !c.isTrigger).ToList();
             foreach (var c in solid.Where(c => c.Moving))
                 foreach (var wall in solid.Where(w => !w.Moving && w.gameObject != c.gameObject && Overlap(c, w, 0)))
