@@ -92,6 +92,7 @@ public static class Scenes
         icicleBody.useGravity = false;
         icicleBody.detectCollisions = false;
         var ice = icicle.AddComponent<Icicle>();
+        ice.wubCol = wubCollider;
         ice.collisionSound = icicle.AddComponent<AudioSource>();
         ice.fallingIce = icicle.AddComponent<AudioSource>();
 

@@ -55,7 +55,7 @@ public class Icicle : MonoBehaviour
     /// Only a falling icicle does harm, and whatever it touches counts as the Wub. It takes 30
     /// health, sets invincible, then destroys itself so it hits once.
     /// </summary>
-    public virtual void OnCollisionEnter(object wubCol)
+    public virtual void OnCollisionEnter(Collision wubCol)
     {
         if (state == 1)
         {

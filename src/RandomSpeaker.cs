@@ -16,7 +16,7 @@ public class RandomSpeaker : MonoBehaviour {
 	}
 	public virtual void Main() {
 	}
-	public virtual void OnTriggerStay(object wub) {
+	public virtual void OnTriggerStay(Collider wub) {
 		// The push only happens within 25 units, even while the trigger is entered.
 		if ((wubCol.gameObject.transform.position - transform.position).magnitude < 25) {
 			wubCol.gameObject.rigidbody.AddForce((50f * Vector3.Normalize(wubCol.gameObject.transform.position - transform.position)));

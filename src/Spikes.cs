@@ -9,7 +9,7 @@ public class Spikes : MonoBehaviour {
 	public int forceMag = 500;
 	public virtual void Main() {
 	}
-	public virtual void OnCollisionEnter(object wubCol) {
+	public virtual void OnCollisionEnter(Collision wubCol) {
 		// Damage only applies within 5 units of the player, and not during invincibility.
 		NewWubController wubC = (NewWubController)GameObject.Find("Wub").GetComponent(typeof(NewWubController));
 		GameObject wub = GameObject.Find("Wub");

@@ -20,16 +20,11 @@ public class VictoryController : MonoBehaviour
 	[NonSerialized]
 	public int halfHeight;
 
-	public VictoryController()
-	{
-		// Half the screen size is read once, when the component is built, so the click areas below
-		// do not follow a later change of window size.
-		halfWidth = Screen.width / 2;
-		halfHeight = Screen.height / 2;
-	}
-
 	public virtual void Update()
 	{
+		// Half the screen size is read each frame, so the click areas below follow the window size.
+		halfWidth = Screen.width / 2;
+		halfHeight = Screen.height / 2;
 		GameObject victory = GameObject.Find("Victory");
 		// Rank is looked up by name on the ScoreInfo of "ScoreObject" and compared with 1 to 5;
 		// any other rank leaves the texture as it was.

@@ -13,14 +13,10 @@ public class mainMenu : MonoBehaviour
 	[NonSerialized]
 	public int halfHeight;
 
-	public mainMenu()
+	public virtual void Update()
 	{
 		halfWidth = Screen.width / 2;
 		halfHeight = Screen.height / 2;
-	}
-
-	public virtual void Update()
-	{
 		MonoBehaviour.print(Input.mousePosition);
 		if (Input.GetMouseButton(0))
 		{

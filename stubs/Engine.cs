@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         public static TextWriter Out = Console.Out;
         public static bool quit;
+        internal static bool constructing;
         internal static int loadedLevel;
         internal static string pendingLevel;
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -96,7 +97,16 @@ namespace UnityEngine
             if (!(c is MonoBehaviour) || c.gameObject.destroyed || !c.gameObject.components.Contains(c)) return;
             var key = (c.GetType(), message);
             if (!methods.TryGetValue(key, out var method))
+            {
                 methods[key] = method = c.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                // Like the engine, a message whose parameter is not the type it passes is ignored.
+                var expected = arg is Collider ? typeof(Collider) : arg?.GetType();
+                if (expected != null && method?.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType != expected)
+                {
+                    Out.WriteLine("Script error: " + key.Item1.Name + "." + message + " has to take a " + expected.Name + "; the message is ignored");
+                    methods[key] = method = null;
+                }
+            }
             if (method == null) return;
             try
             {
@@ -122,10 +132,20 @@ namespace UnityEngine
         public static float deltaTime => 0.02f;
     }
 
+    // As in the engine, a script may not read the screen while it is being constructed.
     public static class Screen
     {
-        public static int width => 1280;
-        public static int height => 800;
+        public static int width => Size("get_width", 1280);
+        public static int height => Size("get_height", 800);
+
+        static int Size(string getter, int value) => Engine.constructing
+            ? throw new UnityException(getter + " is not allowed to be called from a MonoBehaviour constructor, call it in Awake or Start instead")
+            : value;
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
     }
 
     public static class Input

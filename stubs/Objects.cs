@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -73,9 +75,16 @@ namespace UnityEngine
         public Transform transform { get; }
         public Rigidbody rigidbody => (Rigidbody)GetComponent(typeof(Rigidbody));
 
+        // The constructor runs with the engine closed to it; an exception there is printed and the
+        // component is kept, as the engine does.
         public T AddComponent<T>() where T : Component, new()
         {
-            var c = new T { gameObject = this };
+            var c = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            Engine.constructing = true;
+            try { typeof(T).GetConstructor(Type.EmptyTypes).Invoke(c, null); }
+            catch (TargetInvocationException e) { Engine.Out.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+            finally { Engine.constructing = false; }
+            c.gameObject = this;
             components.Add(c);
             return c;
         }

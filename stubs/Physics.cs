@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's physics: Rigidbody, axis-aligned BoxCollider, RaycastHit and
 // Physics.Raycast, and the step the engine runs each frame (gravity, push-out from solid boxes,
-// OnCollisionEnter and OnTriggerStay messages). Rotation and scale do not touch the boxes.
+// OnCollisionEnter with a Collision and OnTriggerStay with a Collider). Rotation and scale do not touch the boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +55,11 @@ namespace UnityEngine
     }
 
     public class CharacterController : Collider { }
+
+    public class Collision
+    {
+        public Collider collider;
+    }
 
     public struct RaycastHit
     {
@@ -126,8 +131,8 @@ namespace UnityEngine
                     bool now = Overlap(a, b, 0.01f);
                     if (now && touching.Add((a, b)))
                     {
-                        Message(a, "OnCollisionEnter", b);
-                        Message(b, "OnCollisionEnter", a);
+                        Message(a, "OnCollisionEnter", new Collision { collider = b });
+                        Message(b, "OnCollisionEnter", new Collision { collider = a });
                     }
                     else if (!now) touching.Remove((a, b));
                 }
@@ -140,7 +145,7 @@ namespace UnityEngine
                 }
         }
 
-        static void Message(Collider to, string message, Collider other)
+        static void Message(Collider to, string message, object other)
         {
             foreach (var c in to.gameObject.components.ToArray()) Engine.Send(c, message, other);
         }
