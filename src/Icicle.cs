@@ -52,12 +52,12 @@ public class Icicle : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a falling icicle does harm, and whatever it touches counts as the Wub. It takes 30
-    /// health, sets invincible, then destroys itself so it hits once.
+    /// Only a falling icicle that touches the Wub's collider does harm. It takes 30 health, sets
+    /// invincible, then destroys itself so it hits once.
     /// </summary>
-    public virtual void OnCollisionEnter(Collision wubCol)
+    public virtual void OnCollisionEnter(Collision collision)
     {
-        if (state == 1)
+        if (state == 1 && collision.collider == wubCol)
         {
             wubHit = true;
             object componentWub = RuntimeServices.Coerce(

@@ -215,6 +215,21 @@ public class GameTests
     }
 
     [Fact]
+    public void Icicle_and_spikes_touched_by_a_follower_leave_the_wub_unhurt()
+    {
+        Play("Level2Test");
+        var follower = Get<FollowerController>("Follower1");
+        follower.transform.position = new Vector3(155, 1, 0);
+        Place(141, 1.8f);
+        Then("frames 60");
+        Assert.Null(GameObject.Find("Icicle"));
+        follower.transform.position = new Vector3(200, 3, 0);
+        Place(204, 1.8f);
+        Then("frames 30");
+        Assert.Equal(100, Wub.health);
+    }
+
+    [Fact]
     public void Spikes_hurt_and_push_unless_invincible()
     {
         Play("Level2Test");
