@@ -140,10 +140,10 @@ public class NewWubController : MonoBehaviour {
 			duckTimer = 0;
 		}
 		if (grounded) {
-			if (duckTimer < 1) {
+			if (duckTimer <= 1) {
 				((Transform)aniComp).animation.CrossFade("Ducking");
 			}
-			if (duckTimer >= 1) {
+			if (duckTimer > 1) {
 				((Transform)aniComp).animation.CrossFade("Ducked", 0.3f);
 			}
 		}
