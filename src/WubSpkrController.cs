@@ -89,7 +89,7 @@ public class WubSpkrController : MonoBehaviour
 			{
 				closeEnough = false;
 			}
-			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoE,(float)length,enemyLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoEL,(float)length,enemyLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoER,(float)length,enemyLayer))
+			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoE,(float)length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoEL,(float)length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoER,(float)length,enemyLayer))
 			{
 				hittingEnemy = true;
 			}
@@ -97,7 +97,7 @@ public class WubSpkrController : MonoBehaviour
 			{
 				hittingEnemy = false;
 			}
-			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoI,(float)length,icicleLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoIL,(float)length,icicleLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoIR,(float)length,icicleLayer))
+			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoI,(float)length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoIL,(float)length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoIR,(float)length,icicleLayer))
 			{
 				hittingIcicle = true;
 			}
