@@ -114,9 +114,13 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Out.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Report(e);
             }
         }
+
+        // An exception thrown inside a script is printed, and the game goes on.
+        internal static void Report(TargetInvocationException e) =>
+            Out.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
     }
 
     public static class Application

@@ -82,7 +82,7 @@ namespace UnityEngine
             var c = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
             Engine.constructing = true;
             try { typeof(T).GetConstructor(Type.EmptyTypes).Invoke(c, null); }
-            catch (TargetInvocationException e) { Engine.Out.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+            catch (TargetInvocationException e) { Engine.Report(e); }
             finally { Engine.constructing = false; }
             c.gameObject = this;
             components.Add(c);

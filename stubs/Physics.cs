@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's physics: Rigidbody, axis-aligned BoxCollider, RaycastHit and
 // Physics.Raycast, and the step the engine runs each frame (gravity, push-out from solid boxes,
-// OnCollisionEnter with a Collision and OnTriggerStay with a Collider). Rotation and scale do not touch the boxes.
+// OnCollisionEnter with a Collision and OnTriggerStay with a Collider). Rotation and scale do
+// not touch the boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
