@@ -11,7 +11,7 @@ public class BearFollowParticles : MonoBehaviour
     {
         // Needs a parent with a TargetController. Its state field is looked up by name at run
         // time.
-        object componentMother = RuntimeServices.Coerce(((Component) ((Component) this).transform.parent).GetComponent(typeof(TargetController)), typeof(TargetController));
+        object componentMother = RuntimeServices.Coerce(transform.parent.GetComponent(typeof(TargetController)), typeof(TargetController));
         if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(componentMother, "state"), 2))
         {
             particleSystem.emit = true;

@@ -11,7 +11,7 @@ public class BearRoarParitcles : MonoBehaviour
     {
         // Needs a parent with a TargetController. Emission follows its roaring flag and is reset
         // every frame.
-        object componentMother = RuntimeServices.Coerce(((Component) ((Component) this).transform.parent).GetComponent(typeof(TargetController)), typeof(TargetController));
+        object componentMother = RuntimeServices.Coerce(transform.parent.GetComponent(typeof(TargetController)), typeof(TargetController));
 
         if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(componentMother, "roaring"), true))
         {

@@ -79,7 +79,7 @@ public class FollowerController : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        var position = ((Component) this).transform.position;
+        var position = transform.position;
         Vector3 wubPosition = GameObject.Find("Wub").transform.position;
         // Needs scene objects named Wub and Spkrs, which are looked up again on every physics
         // step.
@@ -107,14 +107,14 @@ public class FollowerController : MonoBehaviour
             if
                 (
                 RuntimeServices.EqualityOperator
-                    (((Component) this).collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoE"), "collider")) ||
+                    (collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoE"), "collider")) ||
                 RuntimeServices.EqualityOperator
-                    (((Component) this).collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoEL"), "collider")) ||
+                    (collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoEL"), "collider")) ||
                 RuntimeServices.EqualityOperator
-                    (((Component) this).collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoER"), "collider"))
+                    (collider, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoER"), "collider"))
                 )
             {
-                ((Component) this).rigidbody.AddForce(
+                rigidbody.AddForce(
                     (Vector3)
                     RuntimeServices.InvokeBinaryOperator(
                         "op_Multiply",
@@ -130,25 +130,25 @@ public class FollowerController : MonoBehaviour
         // direct transform moves below.
         if (state == 2)
         {
-            ((Component) this).rigidbody.detectCollisions = false;
-            ((Component) this).rigidbody.useGravity = false;
-            ((Component) this).rigidbody.isKinematic = true;
-            RuntimeServices.SetProperty(((Component) this).GetComponent(typeof(ParticleEmitter)), "emit", true);
+            rigidbody.detectCollisions = false;
+            rigidbody.useGravity = false;
+            rigidbody.isKinematic = true;
+            RuntimeServices.SetProperty(GetComponent(typeof(ParticleEmitter)), "emit", true);
             // Moves back 0.25 per step until z reaches 5. Starting from z 0, that takes 20 steps.
-            if (!(((Component) this).transform.position.z >= 5))
+            if (!(transform.position.z >= 5))
             {
-                var vector = ((Component) this).transform.position;
-                vector.z = ((Component) this).transform.position.z + 0.25f;
-                ((Component) this).transform.position = vector;
+                var vector = transform.position;
+                vector.z = transform.position.z + 0.25f;
+                transform.position = vector;
             }
 
             // Only z is tested, but every axis shrinks by 0.1 per step until the z scale is at
             // most 33.25.
-            if (!(((Component) this).transform.localScale.z <= 33.25f))
-                ((Component) this).transform.localScale = ((Component) this).transform.localScale - new Vector3(0.1f, 0.1f, 0.1f);
+            if (!(transform.localScale.z <= 33.25f))
+                transform.localScale = transform.localScale - new Vector3(0.1f, 0.1f, 0.1f);
             // Eases toward a per-follower offset from the Wub. With randNum4 at 0.65 and a 0.02 s
             // step, about 1.3% of the gap closes each step.
-            var vector2 = ((Component) this).transform.position;
+            var vector2 = transform.position;
             vector2.x =
                 Mathf.Lerp(
                     vector2.x,
@@ -162,8 +162,8 @@ public class FollowerController : MonoBehaviour
                             "op_Multiply",
                             Time.deltaTime,
                             randNum4)));
-            ((Component) this).transform.position = vector2;
-            var vector3 = ((Component) this).transform.position;
+            transform.position = vector2;
+            var vector3 = transform.position;
             vector3.y =
                 Mathf.Lerp(
                     vector3.y,
@@ -177,7 +177,7 @@ public class FollowerController : MonoBehaviour
                             "op_Multiply",
                             Time.deltaTime,
                             randNum4)));
-            ((Component) this).transform.position = vector3;
+            transform.position = vector3;
             // Euler angles scaled by deltaTime give a spin of up to 99 degrees per second on each
             // axis.
             var rotationBefore =
@@ -186,12 +186,12 @@ public class FollowerController : MonoBehaviour
                         RuntimeServices.UnboxSingle(randNum1),
                         RuntimeServices.UnboxSingle(randNum2),
                         RuntimeServices.UnboxSingle(randNum3))*Time.deltaTime);
-            ((Component) this).rigidbody.MoveRotation(((Component) this).rigidbody.rotation*rotationBefore);
+            rigidbody.MoveRotation(rigidbody.rotation*rotationBefore);
         }
     }
 
     public virtual void Main()
     {
-        prevPos = ((Component) this).transform.position;
+        prevPos = transform.position;
     }
 }

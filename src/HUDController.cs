@@ -23,23 +23,23 @@ public class HUDController : MonoBehaviour
             RuntimeServices.Coerce(GameObject.Find("Wub").GetComponent(typeof(NewWubController)),typeof(NewWubController)),
             "health"));
 
-        ((GUITexture) inHP).pixelInset = new Rect((0 - Screen.width)/2, (Screen.height/2 - 100), 510, 83);
-        ((GUITexture) outHP).pixelInset = new Rect((0 - Screen.width)/2, (Screen.height/2 - 100), 510, 83);
+        inHP.pixelInset = new Rect(-Screen.width/2, (Screen.height/2 - 100), 510, 83);
+        outHP.pixelInset = new Rect(-Screen.width/2, (Screen.height/2 - 100), 510, 83);
         // The black cover is resized only at exactly 70, 40 and 10, which are the values 30-point
         // icicle hits leave from 100. Its negative width grows leftward from the bar's right end.
         if (hp == 70)
         {
-            ((GUITexture) blackHP).pixelInset = new Rect((0 - Screen.width)/2 + 510, (Screen.height/2 - 100), -145,
+            blackHP.pixelInset = new Rect(-Screen.width/2 + 510, (Screen.height/2 - 100), -145,
                 83);
         }
         else if (hp == 40)
         {
-            ((GUITexture) blackHP).pixelInset = new Rect((0 - Screen.width)/2 + 510, (Screen.height/2 - 100), -290,
+            blackHP.pixelInset = new Rect(-Screen.width/2 + 510, (Screen.height/2 - 100), -290,
                 83);
         }
         else if (hp == 10)
         {
-            ((GUITexture) blackHP).pixelInset = new Rect((0 - Screen.width)/2 + 510, (Screen.height/2 - 100), -436,
+            blackHP.pixelInset = new Rect(-Screen.width/2 + 510, (Screen.height/2 - 100), -436,
                 83);
         }
     }

@@ -71,7 +71,7 @@ public class Icicle : MonoBehaviour
                         30));
             RuntimeServices.SetProperty(componentWub, "invincible", true);
             collisionSound.Play();
-            Destroy(((Component) this).gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -88,36 +88,36 @@ public class Icicle : MonoBehaviour
             if (state == 0)
             {
               state = 1;
-              ((Component) this).rigidbody.useGravity = true;
-              ((Component) this).rigidbody.detectCollisions = true;
+              rigidbody.useGravity = true;
+              rigidbody.detectCollisions = true;
               fallingIce.Play();
             }
         }
         else
         {
-            ((Component) this).rigidbody.useGravity = false;
+            rigidbody.useGravity = false;
         }
 
         if (state == 0)
         {
             // Drops by itself once it is less than 10 units ahead of the Wub. With the Wub at x
             // 50, an icicle at 59 falls.
-            if (!(((Component) this).transform.position.x - 10 >= wubPosition.x))
+            if (!(transform.position.x - 10 >= wubPosition.x))
                 health = 0;
             // One hit of 100 empties full health, so a single blasted step releases it.
             if (Input.GetMouseButton(0))
                 if
                     (
                     RuntimeServices.EqualityOperator
-                        (((Component) this).collider,
+                        (collider,
                          UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoI"),
                                                           "collider")) ||
                     RuntimeServices.EqualityOperator
-                        (((Component) this).collider,
+                        (collider,
                          UnityRuntimeServices.GetProperty(
                              UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoIL"), "collider")) ||
                     RuntimeServices.EqualityOperator
-                        (((Component) this).collider,
+                        (collider,
                          UnityRuntimeServices.GetProperty(
                              UnityRuntimeServices.GetProperty(componentSpeaker, "hitInfoIR"), "collider"))
                     )
@@ -126,18 +126,18 @@ public class Icicle : MonoBehaviour
 
         // Lands when ground in mask 256 lies within halfOfIcicleHeight (1.5 by default) below its
         // centre.
-        if (state == 1 && Physics.Raycast(((Component) this).transform.position, Vector3.down, halfOfIcicleHeight, mask))
+        if (state == 1 && Physics.Raycast(transform.position, Vector3.down, halfOfIcicleHeight, mask))
         {
             state = 2;
             collisionSound.Play();
         }
 
         if (state == 2)
-            Destroy(((Component) this).gameObject);
+            Destroy(gameObject);
     }
 
     public virtual void Main()
     {
-        prevPos = ((Component) this).transform.position;
+        prevPos = transform.position;
     }
 }
