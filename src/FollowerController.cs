@@ -135,7 +135,7 @@ public class FollowerController : MonoBehaviour
             rigidbody.isKinematic = true;
             RuntimeServices.SetProperty(GetComponent(typeof(ParticleEmitter)), "emit", true);
             // Moves back 0.25 per step until z reaches 5. Starting from z 0, that takes 20 steps.
-            if (!(transform.position.z >= 5))
+            if (transform.position.z < 5)
             {
                 var vector = transform.position;
                 vector.z = transform.position.z + 0.25f;
@@ -144,7 +144,7 @@ public class FollowerController : MonoBehaviour
 
             // Only z is tested, but every axis shrinks by 0.1 per step until the z scale is at
             // most 33.25.
-            if (!(transform.localScale.z <= 33.25f))
+            if (transform.localScale.z > 33.25f)
                 transform.localScale = transform.localScale - new Vector3(0.1f, 0.1f, 0.1f);
             // Eases toward a per-follower offset from the Wub. With randNum4 at 0.65 and a 0.02 s
             // step, about 1.3% of the gap closes each step.

@@ -102,7 +102,7 @@ public class Icicle : MonoBehaviour
         {
             // Drops by itself once it is less than 10 units ahead of the Wub. With the Wub at x
             // 50, an icicle at 59 falls.
-            if (!(transform.position.x - 10 >= wubPosition.x))
+            if (transform.position.x - 10 < wubPosition.x)
                 health = 0;
             // One hit of 100 empties full health, so a single blasted step releases it.
             if (Input.GetMouseButton(0))

@@ -44,26 +44,26 @@ public class MusicController : MonoBehaviour
         {
             // Steps are per frame and not scaled by time. Holding moves both tracks 0.025 toward
             // maxVol + 0.4.
-            if (!(dubMusic.volume >= maxVol + 0.4f))
+            if (dubMusic.volume < maxVol + 0.4f)
                 dubMusic.volume = dubMusic.volume + 0.025f;
-            else if (!(dubMusic.volume <= maxVol + 0.4f))
+            else if (dubMusic.volume > maxVol + 0.4f)
                 dubMusic.volume = dubMusic.volume - 0.025f;
-            if (!(regMusic.volume <= maxVol + 0.4f))
+            if (regMusic.volume > maxVol + 0.4f)
                 regMusic.volume = regMusic.volume - 0.025f;
-            else if (!(regMusic.volume >= maxVol + 0.4f))
+            else if (regMusic.volume < maxVol + 0.4f)
                 regMusic.volume = regMusic.volume + 0.025f;
         }
         else
         {
-            if (!(dubMusic.volume <= minVol))
+            if (dubMusic.volume > minVol)
                 dubMusic.volume = dubMusic.volume - 0.005f;
-            else if (!(dubMusic.volume >= minVol))
+            else if (dubMusic.volume < minVol)
                 dubMusic.volume = dubMusic.volume + 0.005f;
             // On release the regular track rises 0.1 per frame but falls only 0.0015 when above
             // maxVol.
-            if (!(regMusic.volume >= maxVol))
+            if (regMusic.volume < maxVol)
                 regMusic.volume = regMusic.volume + 0.1f;
-            else if (!(regMusic.volume <= maxVol))
+            else if (regMusic.volume > maxVol)
                 regMusic.volume = regMusic.volume - 0.0015f;
         }
     }

@@ -56,13 +56,13 @@ public class VictoryController : MonoBehaviour
 			// Replay area, measured from the screen centre with y growing upward: x strictly
 			// between halfWidth-595 and halfWidth-222, y strictly between halfHeight-300 and
 			// halfHeight-201.
-			if (!(Input.mousePosition.y <= checked(halfHeight - 300)) && (!(Input.mousePosition.y >= checked(halfHeight - 201)) && (!(Input.mousePosition.x <= checked(halfWidth - 595)) && (!(Input.mousePosition.x >= checked(halfWidth - 222))))))
+			if (Input.mousePosition.y > halfHeight - 300 && Input.mousePosition.y < halfHeight - 201 && Input.mousePosition.x > halfWidth - 595 && Input.mousePosition.x < halfWidth - 222)
 			{
 				Application.LoadLevel("Level2Test");
 			}
 			// Menu area; its y band, halfHeight-321 to halfHeight-207, overlaps the replay band,
 			// so only x tells the two apart.
-			if (!(Input.mousePosition.y <= checked(halfHeight - 321)) && (!(Input.mousePosition.y >= checked(halfHeight - 207)) && (!(Input.mousePosition.x <= checked(halfWidth - 188)) && (!(Input.mousePosition.x >= checked(halfWidth + 195))))))
+			if (Input.mousePosition.y > halfHeight - 321 && Input.mousePosition.y < halfHeight - 207 && Input.mousePosition.x > halfWidth - 188 && Input.mousePosition.x < halfWidth + 195)
 			{
 				Application.LoadLevel("menu");
 			}

@@ -18,7 +18,7 @@ public class splashController : MonoBehaviour
 	{
 		// Counts frames, not seconds, so the delay scales with frame rate; 300 frames is 5 seconds
 		// at 60 fps.
-		timer = checked(timer - 1);
+		timer = timer - 1;
 		if (timer < 0)
 		{
 			Application.LoadLevel("Menu");
