@@ -40,7 +40,6 @@ public class NewWubController : MonoBehaviour {
 	/// here.
 	/// </summary>
 	public virtual void Awake() {
-		var boxComp = GetComponent(typeof(CharacterController));
 		aniComp = transform.Find("penguinTest");
 		((Transform)aniComp).animation["Idle"].wrapMode = WrapMode.Loop;
 		((Transform)aniComp).animation["Floating"].wrapMode = WrapMode.Loop;
@@ -56,8 +55,7 @@ public class NewWubController : MonoBehaviour {
 	public virtual void FixedUpdate() {
 		print(health);
 		// The local array shadows the int field; the field is set from the tally after both loops.
-		var followers = new GameObject[0];
-		followers = GameObject.FindGameObjectsWithTag("Follower");
+		var followers = GameObject.FindGameObjectsWithTag("Follower");
 		int i = 0;
 		// Only strictly negative health loads "Death"; health of exactly 0 keeps playing.
 		if (health < 0) {
@@ -80,8 +78,7 @@ public class NewWubController : MonoBehaviour {
 				i += 1;
 			}
 		}
-		var targets = new GameObject[0];
-		targets = GameObject.FindGameObjectsWithTag("Bear");
+		var targets = GameObject.FindGameObjectsWithTag("Bear");
 		foreach (var t in targets) {
 			if (object.Equals(((TargetController)t.GetComponent(typeof(TargetController))).addedToCount, true)) {
 				i += 1;
@@ -97,7 +94,7 @@ public class NewWubController : MonoBehaviour {
 		var isClose = speaker.closeEnough;
 		// Ground ray only hits layer 8.
 		int layerMask = 1 << 8;
-		if (Physics.Raycast(transform.position, Vector3.down, halfOfPlayerHeight * 1, layerMask)) {
+		if (Physics.Raycast(transform.position, Vector3.down, halfOfPlayerHeight, layerMask)) {
 			onGround = true;
 		} else {
 			onGround = false;

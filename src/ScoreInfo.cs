@@ -36,7 +36,7 @@ public class ScoreInfo : MonoBehaviour {
 			timer = ((NewWubController)wub).timer;
 			// Score is seconds at 60 steps per second, minus count, minus half health; lower is
 			// better. E.g. timer 6000, 10 followers, 80 health gives 100 - 10 - 40 = 50.
-			score = (int)(((NewWubController)wub).timer / 60) - followers - (((NewWubController)wub).health / 2);
+			score = ((NewWubController)wub).timer / 60 - followers - (((NewWubController)wub).health / 2);
 		} else {
 			// 3600 steps is one minute at 60 steps per second.
 			if (timer < 3600) {

@@ -74,7 +74,7 @@ public class TargetController : MonoBehaviour {
 		var wubC = (NewWubController)GameObject.Find("Wub").GetComponent(typeof(NewWubController));
 		var boost = wubC.boost;
 		// prevPos is only set in Main; if it is null the cast here throws.
-		velDir = (currPos) - ((Vector3)prevPos);
+		velDir = currPos - (Vector3)prevPos;
 		velocity = ((Vector3)velDir).magnitude;
 		// Beaten once; addedToCount makes it count toward the player's total.
 		if (state != 2 && health <= 0) {
@@ -158,7 +158,7 @@ public class TargetController : MonoBehaviour {
 		if (state != 2 && Input.GetMouseButton(0)) {
 			// Hit when any of the speaker's three rays strikes this collider; each held step costs
 			// 5 health.
-			if (this.collider == (speaker).hitInfoE.collider || this.collider == (speaker).hitInfoEL.collider || this.collider == (speaker).hitInfoER.collider) {
+			if (this.collider == speaker.hitInfoE.collider || this.collider == speaker.hitInfoEL.collider || this.collider == speaker.hitInfoER.collider) {
 				rigidbody.AddForce(-(Vector3)boost * 50);
 				health = health - 5;
 			}

@@ -81,7 +81,7 @@ public class WubSpkrController : MonoBehaviour
 			int icicleLayer = 1024;
 			// canBoost is always true, so each test only asks whether any of the three rays hits
 			// within length units.
-			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfo,(float)length,buildingLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoL,(float)length,buildingLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoR,(float)length,buildingLayer))
+			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfo,length,buildingLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoL,length,buildingLayer) || canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoR,length,buildingLayer))
 			{
 				closeEnough = true;
 			}
@@ -89,7 +89,7 @@ public class WubSpkrController : MonoBehaviour
 			{
 				closeEnough = false;
 			}
-			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoE,(float)length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoEL,(float)length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoER,(float)length,enemyLayer))
+			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoE,length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoEL,length,enemyLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoER,length,enemyLayer))
 			{
 				hittingEnemy = true;
 			}
@@ -97,7 +97,7 @@ public class WubSpkrController : MonoBehaviour
 			{
 				hittingEnemy = false;
 			}
-			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoI,(float)length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoIL,(float)length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoIR,(float)length,icicleLayer))
+			if (canBoost == Physics.Raycast(transform.position,(Vector3)targetVect,out hitInfoI,length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepRightp,out hitInfoIL,length,icicleLayer) | canBoost == Physics.Raycast(transform.position,(Vector3)mouseStepLeftp,out hitInfoIR,length,icicleLayer))
 			{
 				hittingIcicle = true;
 			}

@@ -55,8 +55,6 @@ namespace UnityEngine
         internal override Vector3 Max => transform.position + center + size / 2;
     }
 
-    public class CharacterController : Collider { }
-
     public class Collision
     {
         public Collider collider;
