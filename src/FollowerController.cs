@@ -137,9 +137,9 @@ public class FollowerController : MonoBehaviour
             // Moves back 0.25 per step until z reaches 5. Starting from z 0, that takes 20 steps.
             if (transform.position.z < 5)
             {
-                var vector = transform.position;
-                vector.z = transform.position.z + 0.25f;
-                transform.position = vector;
+                var movedBack = transform.position;
+                movedBack.z = transform.position.z + 0.25f;
+                transform.position = movedBack;
             }
 
             // Only z is tested, but every axis shrinks by 0.1 per step until the z scale is at
@@ -148,10 +148,10 @@ public class FollowerController : MonoBehaviour
                 transform.localScale = transform.localScale - new Vector3(0.1f, 0.1f, 0.1f);
             // Eases toward a per-follower offset from the Wub. With randNum4 at 0.65 and a 0.02 s
             // step, about 1.3% of the gap closes each step.
-            var vector2 = transform.position;
-            vector2.x =
+            var movedX = transform.position;
+            movedX.x =
                 Mathf.Lerp(
-                    vector2.x,
+                    movedX.x,
                     RuntimeServices.UnboxSingle(
                         RuntimeServices.InvokeBinaryOperator(
                             "op_Addition",
@@ -162,11 +162,11 @@ public class FollowerController : MonoBehaviour
                             "op_Multiply",
                             Time.deltaTime,
                             randNum4)));
-            transform.position = vector2;
-            var vector3 = transform.position;
-            vector3.y =
+            transform.position = movedX;
+            var movedY = transform.position;
+            movedY.y =
                 Mathf.Lerp(
-                    vector3.y,
+                    movedY.y,
                     RuntimeServices.UnboxSingle(
                         RuntimeServices.InvokeBinaryOperator(
                             "op_Addition",
@@ -177,16 +177,16 @@ public class FollowerController : MonoBehaviour
                             "op_Multiply",
                             Time.deltaTime,
                             randNum4)));
-            transform.position = vector3;
+            transform.position = movedY;
             // Euler angles scaled by deltaTime give a spin of up to 99 degrees per second on each
             // axis.
-            var rotationBefore =
+            var rotMove =
                 Quaternion.Euler(
                     new Vector3(
                         RuntimeServices.UnboxSingle(randNum1),
                         RuntimeServices.UnboxSingle(randNum2),
                         RuntimeServices.UnboxSingle(randNum3))*Time.deltaTime);
-            rigidbody.MoveRotation(rigidbody.rotation*rotationBefore);
+            rigidbody.MoveRotation(rigidbody.rotation*rotMove);
         }
     }
 

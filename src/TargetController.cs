@@ -87,17 +87,15 @@ public class TargetController : MonoBehaviour {
 			if (transform.position.x < leftBound.x) {
 				walkingDir = 1;
 				var rightYaw = 90;
-				Vector3 new_eulers;
-				new_eulers = transform.eulerAngles;
-				new_eulers.y = rightYaw;
-				transform.eulerAngles = new_eulers;
+				Vector3 eulers = transform.eulerAngles;
+				eulers.y = rightYaw;
+				transform.eulerAngles = eulers;
 			} else if (transform.position.x > rightBound.x) {
 				walkingDir = 0;
 				var leftYaw = 270;
-				Vector3 new_eulers1;
-				new_eulers1 = transform.eulerAngles;
-				new_eulers1.y = leftYaw;
-				transform.eulerAngles = new_eulers1;
+				Vector3 eulers = transform.eulerAngles;
+				eulers.y = leftYaw;
+				transform.eulerAngles = eulers;
 			}
 			if (walkingDir == 0) {
 				if (wubPos.x < transform.position.x) {
@@ -116,16 +114,14 @@ public class TargetController : MonoBehaviour {
 			if (walkingDir == 0 && !roaring) {
 				// Moves walkingSpeed/100 per step, 0.1 units at the default speed.
 				var leftX = (transform.position.x - walkingSpeed / 100);
-				Vector3 new_position;
-				new_position = transform.position;
-				new_position.x = leftX;
-				transform.position = new_position;
+				Vector3 movedX = transform.position;
+				movedX.x = leftX;
+				transform.position = movedX;
 			} else if (walkingDir == 1 && !roaring) {
 				var rightX = (transform.position.x + walkingSpeed / 100);
-				Vector3 new_position1;
-				new_position1 = transform.position;
-				new_position1.x = rightX;
-				transform.position = new_position1;
+				Vector3 movedX = transform.position;
+				movedX.x = rightX;
+				transform.position = movedX;
 			}
 			bool isClose;
 			if (Vector3.Magnitude(currPos - wubPos) < 25) {
@@ -172,10 +168,9 @@ public class TargetController : MonoBehaviour {
 			// Slides back to z = 5 and shrinks until half scale.
 			if (transform.position.z < 5) {
 				var newZ = (transform.position.z + 0.25f);
-				Vector3 new_position;
-				new_position = transform.position;
-				new_position.z = newZ;
-				transform.position = new_position;
+				Vector3 movedBack = transform.position;
+				movedBack.z = newZ;
+				transform.position = movedBack;
 			}
 			if (transform.localScale.z > 0.5f) {
 				transform.localScale = transform.localScale - new Vector3(0.01f, 0.01f, 0.01f);
@@ -183,15 +178,13 @@ public class TargetController : MonoBehaviour {
 			// Drifts toward a random offset from the player; the random factor sets how fast it
 			// closes in.
 			var newX = Mathf.Lerp(transform.position.x, wubPos.x + Convert.ToSingle(randNum5), Time.deltaTime * Convert.ToSingle(randNum4));
-			Vector3 new_position1;
-			new_position1 = transform.position;
-			new_position1.x = newX;
-			transform.position = new_position1;
+			Vector3 movedX = transform.position;
+			movedX.x = newX;
+			transform.position = movedX;
 			var newY = Mathf.Lerp(transform.position.y, wubPos.y + Convert.ToSingle(randNum6), Time.deltaTime * Convert.ToSingle(randNum4));
-			Vector3 new_position2;
-			new_position2 = transform.position;
-			new_position2.y = newY;
-			transform.position = new_position2;
+			Vector3 movedY = transform.position;
+			movedY.y = newY;
+			transform.position = movedY;
 			var rotMove = Quaternion.Euler(new Vector3(Convert.ToSingle(randNum1), Convert.ToSingle(randNum2), Convert.ToSingle(randNum3)) * Time.deltaTime);
 			rigidbody.MoveRotation(rigidbody.rotation * rotMove);
 		}
